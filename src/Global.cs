@@ -3,18 +3,7 @@
 /// </summary>
 public class Global
 {
-	private static Global instance;
-	public static Global Instance
-	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = new Global();
-			}
-			return instance;
-		}
-	}
+	public static readonly Global Instance = new Global();
 	
 	public static bool m_gamePause;
 	
