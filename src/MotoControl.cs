@@ -395,10 +395,11 @@ public class MotoControl : MonoBehaviour
 			transform.position = new Vector3(trans.position.x, height, trans.position.z);
 		}
 		
-		// Landing is detected from height alone. It resets the jump timer and gesture and restarts
-		// the run loop.
+		// Landing is detected from height alone. It puts the horse back on the road, resets the jump
+		// timer and gesture and restarts the run loop.
 		if (trans.position.y <= 0)
 		{
+			transform.position = new Vector3(trans.position.x, 0f, trans.position.z);
 			SoundManager(runSound, true);
 			jumpTime = 0f;
 			isJump = false;
@@ -515,11 +516,11 @@ public class MotoControl : MonoBehaviour
 				isFlashMoto = false;
 				ResetFlashMoto();
 			}
-			if (fxShield.stayFX.gameObject.activeSelf && fxShield.stayFX != null)
+			if (fxShield.stayFX != null && fxShield.stayFX.gameObject.activeSelf)
 			{
 				fxShield.stayFX.gameObject.SetActive(false);
 			}
-			if (!fxShield.breakFX.gameObject.activeSelf && fxShield.breakFX != null)
+			if (fxShield.breakFX != null && !fxShield.breakFX.gameObject.activeSelf)
 			{
 				fxShield.breakFX.gameObject.SetActive(true);
 				fxShield.breakFX.GetComponent<ParticleSystem>().Play();
@@ -740,14 +741,16 @@ public class MotoControl : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Restarts from the start lane and height but at the death z, so the track position is kept.
-	/// The horse flashes for 1.5 s, and hits are ignored during that time. Steering and jump input
-	/// are cleared when the tween completes.
+	/// Restarts from the start lane and height but at the death z, so the track position is kept,
+	/// and drops any jump that the death cut short. The horse flashes for 1.5 s, and hits are
+	/// ignored during that time. Steering and jump input are cleared when the tween completes.
 	/// </summary>
 	public void DeathContinueReset()
 	{
 		nowMotoSpeedState = MotoSpeedState.StartRun;
 		MotoMoveSpeed = 0;
+		isJump = false;
+		jumpTime = 0f;
 		trans.position = new Vector3(motoInitPos.x, motoInitPos.y, motoDeathPos.z);
 		trans.eulerAngles = motoinitEulerAngle;
 		motoHeadstock.localEulerAngles = motoHeadstockInitEulerAngle;

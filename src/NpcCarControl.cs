@@ -139,9 +139,10 @@ public class NpcCarControl : MonoBehaviour
 			transform.position = new Vector3(transform.position.x, height, transform.position.z);
 		}
 		
-		// Landing returns the horse to Run, so the bomb check resumes.
+		// Landing puts the horse back on the road and returns it to Run, so the bomb check resumes.
 		if (transform.position.y <= 0)
 		{
+			transform.position = new Vector3(transform.position.x, 0f, transform.position.z);
 			jumpTime = 0f;
 			isJump = false;
 			nowNpcCarState = NpcCarState.Run;
