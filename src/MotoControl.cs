@@ -34,9 +34,9 @@ public class MotoControl : MonoBehaviour
 	/// DeathContinueReset and UpdateTimeOutRun read it back.
 	/// </summary>
 	private static Vector3 motoInitPos;
-	private static Vector3 motoinitEulerAngle;
+	private static Vector3 motoInitEulerAngle;
 	private Vector3 motoHeadstockInitEulerAngle;
-	private Transform motoDashboardNneedle;
+	private Transform motoDashboardNeedle;
 	private Transform motoDashboardDisplay;
 	private BoxCollider motoBoxCollider;
 	
@@ -229,12 +229,12 @@ public class MotoControl : MonoBehaviour
 		{
 			// The needle and display are looked up only when a dashboard exists.
 			// UpdateDashboardSpeed runs under the same flag.
-			motoDashboardNneedle = motoHeadstock.Find("Dashboard/Needle");
+			motoDashboardNeedle = motoHeadstock.Find("Dashboard/Needle");
 			motoDashboardDisplay = motoHeadstock.Find("Dashboard/Display");
 		}
 		
 		motoInitPos = trans.position;
-		motoinitEulerAngle = trans.eulerAngles;
+		motoInitEulerAngle = trans.eulerAngles;
 		motoHeadstockInitEulerAngle = motoHeadstock.localEulerAngles;
 		inputControlLeft.isPressed = false;
 		inputControlSpeedUp.isPressed = false;
@@ -348,11 +348,11 @@ public class MotoControl : MonoBehaviour
 		float angleY = Mathf.LerpAngle(motoHeadstock.localEulerAngles.y, inputControlX * 10, 0.1f);
 		if (motoAxis == MotoAxis.Y)
 		{
-			trans.eulerAngles = new Vector3(motoinitEulerAngle.x, motoinitEulerAngle.y,  angleZ);
+			trans.eulerAngles = new Vector3(motoInitEulerAngle.x, motoInitEulerAngle.y,  angleZ);
 		}
 		else
 		{
-			trans.eulerAngles = new Vector3(motoinitEulerAngle.x, motoinitEulerAngle.y,  -angleZ);
+			trans.eulerAngles = new Vector3(motoInitEulerAngle.x, motoInitEulerAngle.y,  -angleZ);
 		}
 		
 		// Sideways speed scales with forward speed, so steering gets sharper at speed. The step is
@@ -568,7 +568,7 @@ public class MotoControl : MonoBehaviour
 		}
 		
 		// Holds the start rotation so the horse coasts straight while braking.
-		trans.eulerAngles = motoinitEulerAngle;
+		trans.eulerAngles = motoInitEulerAngle;
 		trans.Translate(new Vector3(0, 0, MotoMoveSpeed) * Time.deltaTime);
 		if (MotoMoveSpeed <= 0)
 		{
@@ -752,7 +752,7 @@ public class MotoControl : MonoBehaviour
 		isJump = false;
 		jumpTime = 0f;
 		trans.position = new Vector3(motoInitPos.x, motoInitPos.y, motoDeathPos.z);
-		trans.eulerAngles = motoinitEulerAngle;
+		trans.eulerAngles = motoInitEulerAngle;
 		motoHeadstock.localEulerAngles = motoHeadstockInitEulerAngle;
 		Game.Instance.CameraNormalFollow();
 		
@@ -775,9 +775,9 @@ public class MotoControl : MonoBehaviour
 		// Degrees of needle sweep per unit of speed. Example: -120 to 120 with max speed 240 gives
 		// 1 degree per unit.
 		float oneSpeedAngle = (Mathf.Abs(minNeedleAngle) + Mathf.Abs(maxNeedleAngle)) / global.motos[selectCar].maxSpeed;
-		Vector3 eulerAngle = motoDashboardNneedle.localEulerAngles;
+		Vector3 eulerAngle = motoDashboardNeedle.localEulerAngles;
 		eulerAngle.z = minNeedleAngle + GameUI.Instance.GameUISpeed * oneSpeedAngle;
-		motoDashboardNneedle.localEulerAngles = eulerAngle;
+		motoDashboardNeedle.localEulerAngles = eulerAngle;
 		motoDashboardDisplay.GetComponent<UILabel>().text = ((int)GameUI.Instance.GameUISpeed).ToString();
 	}
 	#endregion
