@@ -357,7 +357,7 @@ public class MotoControl : MonoBehaviour
 		
 		// Sideways speed scales with forward speed, so steering gets sharper at speed. The step is
 		// dropped whole when it would cross the road edge, so x stays within roadHalfSize.
-		float xMove = inputControlX * (MotoMoveSpeed) * Time.deltaTime * 0.4f;
+		float xMove = inputControlX * MotoMoveSpeed * Time.deltaTime * 0.4f;
 		if (Mathf.Abs(trans.position.x + xMove) < GameScene.Instance.roadHalfSize)
 		{
 			trans.position += new Vector3(xMove, 0, 0);
@@ -796,8 +796,7 @@ public class MotoControl : MonoBehaviour
 			// Exits before clamping, so assigning the current value is a no-op. Every new value is
 			// clamped to the range 0 to maxMotoSpeed.
 			if(_motoMoveSpeed == value) return;
-			float highSpeed = maxMotoSpeed;
-			value = value > highSpeed ? highSpeed : value < 0 ? 0 : value;
+			value = value > maxMotoSpeed ? maxMotoSpeed : value < 0 ? 0 : value;
 			_motoMoveSpeed = value;
 		}
 	}
