@@ -4,8 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of ../shared/JOBS.md, then the rules they rest on, each on the example's scene as the
-/// engine stand-in starts and steps it.
+/// The race's tests, each on the example's scene as the engine stand-in starts and steps it.
 /// </summary>
 public class RaceTests : IDisposable
 {
